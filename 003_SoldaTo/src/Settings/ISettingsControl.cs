@@ -1,0 +1,9 @@
+namespace SoldaTo.Settings
+{
+    public interface ISettingsControl
+    {
+        void SetupPraser(SettingsParser parser);
+        void UpdateUI();
+        void UpdateParser();
+    }
+}

@@ -1,0 +1,7 @@
+/*
+ * Handler signature taking the sending object and ProcedureCompletedEventArgs.
+ */
+namespace Bluegiga.BLE.Events.ATTClient
+{
+	public delegate void ProcedureCompletedEventHandler (object sender, ProcedureCompletedEventArgs e);
+}

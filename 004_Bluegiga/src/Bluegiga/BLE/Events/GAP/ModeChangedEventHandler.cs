@@ -1,0 +1,7 @@
+/*
+ * Handler signature taking the sending object and ModeChangedEventArgs.
+ */
+namespace Bluegiga.BLE.Events.GAP
+{
+	public delegate void ModeChangedEventHandler (object sender, ModeChangedEventArgs e);
+}

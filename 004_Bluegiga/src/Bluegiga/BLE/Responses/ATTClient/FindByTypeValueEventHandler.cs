@@ -1,0 +1,7 @@
+/*
+ * Response handler signature taking the sender and FindByTypeValueEventArgs.
+ */
+namespace Bluegiga.BLE.Responses.ATTClient
+{
+	public delegate void FindByTypeValueEventHandler (object sender, FindByTypeValueEventArgs e);
+}

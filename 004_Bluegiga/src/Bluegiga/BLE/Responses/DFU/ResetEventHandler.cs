@@ -1,0 +1,7 @@
+/*
+ * DFU ResetEventArgs response handler, distinct from the System namespace one.
+ */
+namespace Bluegiga.BLE.Responses.DFU
+{
+	public delegate void ResetEventHandler (object sender, ResetEventArgs e);
+}

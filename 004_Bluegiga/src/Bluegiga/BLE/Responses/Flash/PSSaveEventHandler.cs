@@ -1,0 +1,7 @@
+/*
+ * Response handler signature taking the sender and PSSaveEventArgs.
+ */
+namespace Bluegiga.BLE.Responses.Flash
+{
+	public delegate void PSSaveEventHandler (object sender, PSSaveEventArgs e);
+}

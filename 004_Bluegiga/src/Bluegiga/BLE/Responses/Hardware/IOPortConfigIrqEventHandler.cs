@@ -1,0 +1,7 @@
+/*
+ * Response handler signature taking the sender and IOPortConfigIrqEventArgs.
+ */
+namespace Bluegiga.BLE.Responses.Hardware
+{
+	public delegate void IOPortConfigIrqEventHandler (object sender, IOPortConfigIrqEventArgs e);
+}
