@@ -34,7 +34,7 @@ namespace HexLib {
         /// </summary>
         /// <param name="hexString">3F</param>
         /// <returns></returns>
-        public static byte ByteFromHexString(String hexString) {
+        public static byte ByteFromHexString(this String hexString) {
             return byte.Parse(hexString, System.Globalization.NumberStyles.AllowHexSpecifier);
         }
 
@@ -166,7 +166,7 @@ namespace HexLib {
         /// <param name="inArray">Byte array</param>
         /// <param name="index">Index of first byte to convert in array</param>
         /// <returns>UShort</returns>
-        public static UInt16 UInt16FromByteArray(byte[] inArray, int index) {
+        public static UInt16 UInt16FromByteArray(this byte[] inArray, int index) {
             byte[] data = inArray.Skip(index).Take(2).ToArray();
             if (BitConverter.IsLittleEndian) {
                 Array.Reverse(data);
@@ -274,7 +274,7 @@ namespace HexLib {
         /// </summary>
         /// <param name="value">Source uint value to shift</param>
         /// <returns>16 bit shifted value</returns>
-        public static UInt16 HIWORD(uint value) {
+        public static UInt16 HIWORD(this uint value) {
             return (UInt16)(value >> 16);
         }
 
@@ -283,7 +283,7 @@ namespace HexLib {
         /// </summary>
         /// <param name="value">Source to clear</param>
         /// <returns>Cleared value</returns>
-        public static UInt16 LOWORD(uint value) {
+        public static UInt16 LOWORD(this uint value) {
             return (UInt16)(value & 0xFFFF);
         }
 

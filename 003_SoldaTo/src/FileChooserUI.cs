@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using SoldaTo.Resources;
+using Strings = SoldaTo.Resources.Strings;
 using HexLib;
 using HexLib.Binary;
 using MelvoTo;

@@ -7,6 +7,11 @@ namespace SoldaTo
 {
     public enum FlasherLogicStage
     {
+        JumpToBootloader,
+        EraseFlash,
+        WriteData,
+        WriteCRC,
+        Reboot,
         ScanningBle,
         ExtendedScanningBle,
         FindingDevice,
@@ -23,7 +28,7 @@ namespace SoldaTo
         ResetNRF
     }
 
-    public enum FlasherLogicFinishReason { AllDone, FailedToFindDevice, FailedToFlashDevice, ConnectionLost, ConnectionFailed, FixtureConnectionFieid, Cancel, FailedToStartSen, Unknown }
+    public enum FlasherLogicFinishReason { Error, Success, AllDone, FailedToFindDevice, FailedToFlashDevice, ConnectionLost, ConnectionFailed, FixtureConnectionFieid, Cancel, FailedToStartSen, Unknown }
 
     public class FlasherLogicResetProgressEventArgs : EventArgs
     {

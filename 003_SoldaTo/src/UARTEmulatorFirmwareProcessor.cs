@@ -40,7 +40,7 @@ namespace SoldaTo
                 Data = UARTEmulatorCommandEncoder.Encode(
                         new IGLARFWriteFlashCommand(record.Address, record.DeclaredDataLength, record.Data) );
 
-                Packets = BinUtils.SplitByteList(Data, maximumPacketLength);
+                Packets = HexLib.BinUtils.SplitByteList(Data, maximumPacketLength);
             }
         }
     }

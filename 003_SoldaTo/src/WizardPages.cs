@@ -10,21 +10,5 @@ namespace SoldaTo
         PagwSettingsCSDI
     }
 
-    public enum FlasherLogicStage
-    {
-        JumpToBootloader,
-        EraseFlash,
-        WriteData,
-        WriteCRC,
-        Reboot,
-    }
-
-    public enum FlasherLogicFinishReason
-    {
-        Error,
-        Cancel,
-        Success
-    }
-
     public delegate void LogDelegate(string data, bool clearLog = false);
 }

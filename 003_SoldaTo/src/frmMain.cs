@@ -58,7 +58,7 @@ namespace SoldaTo
 			{
 				lblCompabilityInfo.Text = String.Empty;
 			    RefreshScanning();
-                wizard.MoveToPage((int)WizardControlPage.Control);
+                wizard.MoveToPage((int)WizardPage.PageControl);
 			};
 
 			UpdateUI();
@@ -274,7 +274,7 @@ namespace SoldaTo
             }
             else
             {
-                wizard.MoveToPage((int)WizardControlPage.Control);
+                wizard.MoveToPage((int)WizardPage.PageControl);
                 cmdRetryFlashing.Visible = false;
                 StartScanning();
             }
@@ -303,7 +303,7 @@ namespace SoldaTo
 			StopScanning();
             FlasherTaskToken = FlasherLogic.RunFlashingTask(device, FileChooser.Binaries);
             UpdateUI();
-			wizard.MoveToPage((int)WizardControlPage.Flashing);
+			wizard.MoveToPage((int)WizardPage.PageFlashing);
 		}
 
         private BLEDevice SelectedDevice()
@@ -448,7 +448,7 @@ namespace SoldaTo
 			}
 			
 			SettingsUI.ReadSettings(io, parser);
-            wizard.MoveToPage((int)WizardControlPage.Settings);
+            wizard.MoveToPage((int)WizardPage.PagwSettingsCSDI);
         }
 
         protected override void Dispose(bool disposing)

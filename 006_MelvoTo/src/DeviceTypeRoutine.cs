@@ -14,7 +14,12 @@ namespace MelvoTo
 				{DeviceType.KEYLESS, "Keyless"},
 				{DeviceType.KVANT, "Kvant"},
 				{DeviceType.CSDI, "CS-DI"},
-				{DeviceType.COMFORT, "COMFORT"}
+				{DeviceType.COMFORT, "COMFORT"},
+				{DeviceType.PSBoot, "PSBoot"},
+				{DeviceType.GLAR, "GLAR"},
+				{DeviceType.PSS, "PSS"},
+				{DeviceType.PSU, "PSU"},
+				{DeviceType.PelvolinCANFirewall, "PelvolinCANFirewall"}
 	        };
 
         public static bool IsDefined(object value)

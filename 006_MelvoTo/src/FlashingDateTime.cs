@@ -6,7 +6,7 @@ namespace MelvoTo
 	public sealed class FlashingDateTime
 	{
 		public const int DataSize = 18;
-        private const string DateTimeFormat = "yyyMMdd'T'HHmmsszz";
+        private const string DateTimeFormat = "yyyyMMdd'T'HHmmsszz";
 
 		public DateTime Value { get; set; }
 
@@ -32,7 +32,7 @@ namespace MelvoTo
 		{
 			string str = Encoding.ASCII.GetString(data, pos, DataSize);
             try {
-                DateTime dt = DateTime.Parse(str);
+                DateTime dt = DateTime.ParseExact(str, DateTimeFormat, System.Globalization.CultureInfo.InvariantCulture);
                 return new FlashingDateTime(dt);
             }
             catch (Exception) {

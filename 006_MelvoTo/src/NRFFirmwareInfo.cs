@@ -35,6 +35,7 @@ namespace MelvoTo
         public void ParseData(byte[] publicSection, byte[] privateSection)
         {
             Info = new NRFFirmwareInfo();
+            Info.Revision = Revision;
             ParsePublicSection(publicSection);
             if (privateSection != null)
                  ParsePrivateSection(privateSection);

@@ -4,6 +4,8 @@ namespace MelvoTo
 {
     public class STMFirmwareVersion
     {
+        public const int DataSize = 4;
+
         #region Properties
         public DateTime Date { get; private set; }
         #endregion
@@ -165,6 +167,12 @@ namespace MelvoTo
         /// <summary>
         /// Тег- Comfort
         /// </summary>
-        COMFORT = 7
+        COMFORT = 7,
+        PSBoot = 8,
+        GLAR = 9,
+        PSS = 10,
+        PSU = 11,
+        PelvolinCANFirewall = 12,
+        None = 255
     }
 }

@@ -22,7 +22,7 @@ namespace SoldaTo.Settings
         public bool ReadRevision()
         {
             byte[] data = new byte[1];
-            var result = Client.ReadSettings(0, 1, ref data);
+            var result = Client.ReadSettings(0, 1, out data);
 
             Revision = data[0];
             return result;
@@ -41,7 +41,7 @@ namespace SoldaTo.Settings
             {
                 int from = i * MaximumDataLength;
 
-                if (Client.ReadSettings((ushort)from, MaximumDataLength, ref packet))
+                if (Client.ReadSettings((ushort)from, MaximumDataLength, out packet))
                 {
                     // The request is successful
                     System.Buffer.BlockCopy(packet, 0, Data, from, packet.Length);
@@ -57,7 +57,7 @@ namespace SoldaTo.Settings
             {
                 int from = AllCount * MaximumDataLength;
 
-                if (Client.ReadSettings((ushort)from, (byte)LastCount, ref packet))
+                if (Client.ReadSettings((ushort)from, (byte)LastCount, out packet))
                 {
                     // The last packet
                     System.Buffer.BlockCopy(packet, 0, Data, from, packet.Length);

@@ -9,6 +9,8 @@ namespace Bled112Transport
         STM = 0x01,
         NRF = 0x02,
         EXT = 0x03,
+        Android = 0x04,
+        PribezoRF = 0x05,
     }
 
     public enum IGLARFCommandType : byte

@@ -29,7 +29,7 @@ namespace Bled112Transport
 
             Boolean contains = false;
 
-            device.DeviceType = DeviceTypeRoutine.computeDeviceType(device.Name, ref contains);
+            device.DeviceType = DeviceTypeRoutine.computeDeviceType(device.Name, out contains);
             
             if (!contains)
             {

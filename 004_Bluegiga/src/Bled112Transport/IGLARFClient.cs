@@ -564,7 +564,7 @@ namespace Bled112Transport
             if (Device.ReplyHasBeenReceived ())
             {
                 var data = Device.LastReadedAttibuteData;
-                Log(data.Length + ": " + BinUtils.toHexString(data));
+                Log(data.Length + ": " + HexLib.BinUtils.toHexString(data));
                 var reply = UARTEmulatorCommandEncoder.Decode(data);
                 var writeReply = IGLARFWriteFlashReply.FromData(reply);
                 if (writeReply != null && writeReply.NextCommandIndex == nextCommandIndex)
@@ -580,7 +580,7 @@ namespace Bled112Transport
                 byte[] data;
                 if (Device.ReadRxNotification(out data))
                 {
-                    Log(data.Length + ": " + BinUtils.toHexString(data));
+                    Log(data.Length + ": " + HexLib.BinUtils.toHexString(data));
                     var reply = UARTEmulatorCommandEncoder.Decode(data);
                     var writeReply = IGLARFWriteFlashReply.FromData(reply);
                     if (writeReply != null && writeReply.NextCommandIndex == nextCommandIndex)
@@ -642,7 +642,7 @@ namespace Bled112Transport
                             Log("NO REPLY");
                         else
                         {
-                            Log(data.Length + ": " + BinUtils.toHexString(data));
+                            Log(data.Length + ": " + HexLib.BinUtils.toHexString(data));
                         }
                         if (decoder.ParseData(data))
                             return decoder.UnstuffedData;

@@ -104,7 +104,7 @@ namespace Bled112Transport
 		public override List<byte> toByteArray()
 		{
 			List<byte> bytes = base.toByteArray();
-			bytes.AddRange(BinUtils.toByteArray(this.Address));
+			bytes.AddRange(HexLib.BinUtils.toByteArray(this.Address));
 			bytes.Add(this.DeclaredDataLength);
 			bytes.AddRange(this.Data);
 			return bytes;
@@ -128,9 +128,9 @@ namespace Bled112Transport
 		public override List<byte> toByteArray()
 		{
 			List<byte> bytes = base.toByteArray();
-			bytes.AddRange(BinUtils.toByteArray(this.StartAddress));
-			bytes.AddRange(BinUtils.toByteArray(this.EndAddress));
-			bytes.AddRange(BinUtils.toByteArray(this.CRC));
+			bytes.AddRange(HexLib.BinUtils.toByteArray(this.StartAddress));
+			bytes.AddRange(HexLib.BinUtils.toByteArray(this.EndAddress));
+			bytes.AddRange(HexLib.BinUtils.toByteArray(this.CRC));
 			return bytes;
 		}
 	}
@@ -171,8 +171,8 @@ namespace Bled112Transport
         public override List<byte> toByteArray()
         {
             List<byte> bytes = base.toByteArray();
-            bytes.AddRange(BinUtils.toByteArray(this.Version.MajorVersion));
-            bytes.AddRange(BinUtils.toByteArray(this.Version.MinorVersion));
+            bytes.AddRange(HexLib.BinUtils.toByteArray(this.Version.MajorVersion));
+            bytes.AddRange(HexLib.BinUtils.toByteArray(this.Version.MinorVersion));
             return bytes;
         }
     }
@@ -195,7 +195,7 @@ namespace Bled112Transport
         {
             List<byte> bytes = base.toByteArray();
             bytes.Add((byte)this.Section);
-            bytes.AddRange(BinUtils.toByteArray(this.Position));
+            bytes.AddRange(HexLib.BinUtils.toByteArray(this.Position));
             bytes.Add(this.Count);
             return bytes;
         }
@@ -221,7 +221,7 @@ namespace Bled112Transport
         {
             List<byte> bytes = base.toByteArray();
             bytes.Add((byte)this.Section);
-            bytes.AddRange(BinUtils.toByteArray(this.Position));
+            bytes.AddRange(HexLib.BinUtils.toByteArray(this.Position));
             bytes.Add(this.Count);
             bytes.AddRange(this.SectionData);
             return bytes;

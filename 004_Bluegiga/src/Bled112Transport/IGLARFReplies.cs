@@ -128,4 +128,159 @@ namespace Bled112Transport
 			return IGLARFReply.ParseDataHeader<IGLARFJumpToBootloaderReply>(data, IGLARFNode.STM, IGLARFCommandType.JumpToBootloader);
 		}
 	}
+
+	public sealed class IGLARFEraseFlashReply : IGLARFReply
+	{
+		public const int MessageSize = IGLARFCommandBase.HeaderLength + 1;
+
+		public bool Success { get; private set; }
+
+		public static IGLARFEraseFlashReply FromData(byte[] data)
+		{
+			if (data.Length < MessageSize)
+				return null;
+
+			IGLARFEraseFlashReply reply = IGLARFReply.ParseDataHeader<IGLARFEraseFlashReply>(data, IGLARFNode.STM, IGLARFCommandType.EraseFlash);
+			if(reply == null)
+				return null;
+
+			reply.Success = (data[MessageSize - 1] == 1);
+			return reply;
+		}
+	}
+
+	public sealed class IGLARFWriteFlashReply : IGLARFReply
+	{
+		public const int MessageSize = IGLARFCommandBase.HeaderLength + 2;
+
+		public ushort NextCommandIndex { get; private set; }
+
+		public static IGLARFWriteFlashReply FromData(byte[] data)
+		{
+			if (data.Length < MessageSize)
+				return null;
+
+			IGLARFWriteFlashReply reply = IGLARFReply.ParseDataHeader<IGLARFWriteFlashReply>(data, IGLARFNode.STM, IGLARFCommandType.WriteFlash);
+			if(reply == null)
+				return null;
+
+			reply.NextCommandIndex = HexLib.BinUtils.UInt16FromByteArray(data, IGLARFCommandBase.HeaderLength);
+			return reply;
+		}
+	}
+
+	public sealed class IGLARFWriteCRCReply : IGLARFReply
+	{
+		public const int MessageSize = IGLARFCommandBase.HeaderLength + 4;
+
+		public ushort WrittenCRC { get; private set; }
+		public ushort CalculatedCRC { get; private set; }
+
+		public static IGLARFWriteCRCReply FromData(byte[] data)
+		{
+			if (data.Length < MessageSize)
+				return null;
+
+			IGLARFWriteCRCReply reply = IGLARFReply.ParseDataHeader<IGLARFWriteCRCReply>(data, IGLARFNode.STM, IGLARFCommandType.WriteCRC);
+			if(reply == null)
+				return null;
+
+			reply.WrittenCRC = HexLib.BinUtils.UInt16FromByteArray(data, IGLARFCommandBase.HeaderLength);
+			reply.CalculatedCRC = HexLib.BinUtils.UInt16FromByteArray(data, IGLARFCommandBase.HeaderLength + 2);
+			return reply;
+		}
+	}
+
+	public sealed class IGLARFCheckCRCReply : IGLARFReply
+	{
+		public const int MessageSize = IGLARFCommandBase.HeaderLength + 4;
+
+		public ushort WrittenCRC { get; private set; }
+		public ushort CalculatedCRC { get; private set; }
+
+		public static IGLARFCheckCRCReply FromData(byte[] data)
+		{
+			if (data.Length < MessageSize)
+				return null;
+
+			IGLARFCheckCRCReply reply = IGLARFReply.ParseDataHeader<IGLARFCheckCRCReply>(data, IGLARFNode.STM, IGLARFCommandType.CheckCRC);
+			if(reply == null)
+				return null;
+
+			reply.WrittenCRC = HexLib.BinUtils.UInt16FromByteArray(data, IGLARFCommandBase.HeaderLength);
+			reply.CalculatedCRC = HexLib.BinUtils.UInt16FromByteArray(data, IGLARFCommandBase.HeaderLength + 2);
+			return reply;
+		}
+	}
+
+	public sealed class IGLARFFullResetReply : IGLARFReply
+	{
+		public static IGLARFFullResetReply FromData(byte[] data)
+		{
+			return IGLARFReply.ParseDataHeader<IGLARFFullResetReply>(data, IGLARFNode.NRF, IGLARFCommandType.FullReset);
+		}
+	}
+
+	public sealed class IGLARFSTMResetReply : IGLARFReply
+	{
+		public static IGLARFSTMResetReply FromData(byte[] data)
+		{
+			return IGLARFReply.ParseDataHeader<IGLARFSTMResetReply>(data, IGLARFNode.NRF, IGLARFCommandType.STMReset);
+		}
+	}
+
+	public sealed class IGLARFSetProtocolVersionReply : IGLARFReply
+	{
+		public const int MessageSize = IGLARFCommandBase.HeaderLength + NumericVersion.DataSize;
+
+		public NumericVersion MinSupportedVersion { get; private set; }
+
+		public static IGLARFSetProtocolVersionReply FromData(byte[] data)
+		{
+			if (data.Length < MessageSize)
+				return null;
+
+			IGLARFSetProtocolVersionReply reply = IGLARFReply.ParseDataHeader<IGLARFSetProtocolVersionReply>(data, IGLARFNode.NRF, IGLARFCommandType.SetProtocolVersion);
+			if(reply == null)
+				return null;
+
+			reply.MinSupportedVersion = NumericVersion.FromBluetoothData(data, IGLARFCommandBase.HeaderLength, NumericVersion.DataSize);
+			return reply;
+		}
+	}
+
+	public sealed class IGLARFReadSectionReply : IGLARFReply
+	{
+		public byte[] SectionData { get; private set; }
+
+		public static IGLARFReadSectionReply FromData(byte[] data)
+		{
+			IGLARFReadSectionReply reply = IGLARFReply.ParseDataHeader<IGLARFReadSectionReply>(data, IGLARFNode.STM, IGLARFCommandType.ReadSection);
+			if(reply == null)
+				return null;
+
+			reply.SectionData = data.Skip(IGLARFCommandBase.HeaderLength).ToArray();
+			return reply;
+		}
+	}
+
+	public sealed class IGLARFWriteSectionReply : IGLARFReply
+	{
+		public const int MessageSize = IGLARFCommandBase.HeaderLength + 1;
+
+		public bool Success { get; private set; }
+
+		public static IGLARFWriteSectionReply FromData(byte[] data)
+		{
+			if (data.Length < MessageSize)
+				return null;
+
+			IGLARFWriteSectionReply reply = IGLARFReply.ParseDataHeader<IGLARFWriteSectionReply>(data, IGLARFNode.STM, IGLARFCommandType.WriteSection);
+			if(reply == null)
+				return null;
+
+			reply.Success = (data[MessageSize - 1] == 1);
+			return reply;
+		}
+	}
 }

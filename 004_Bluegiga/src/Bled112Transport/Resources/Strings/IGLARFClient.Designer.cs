@@ -47,7 +47,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - received CRC result for address 0x{1:X8} and length {2} = 0x{3:X8}.
+        ///   Looks up a localized string similar to received CRC result: written 0x{0:X4}, calculated 0x{1:X4}.
         /// </summary>
         internal static string CheckCRCResult2 {
             get {
@@ -56,7 +56,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - received descriptionId: {1}.
+        ///   Looks up a localized string similar to received descriptionId.
         /// </summary>
         internal static string DescriptionReceived {
             get {
@@ -65,7 +65,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - flash erased successfuly..
+        ///   Looks up a localized string similar to flash erased successfuly..
         /// </summary>
         internal static string EraseFlashSuccess {
             get {
@@ -74,7 +74,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка подключения №1. Повторите попытку позже..
+        ///   Looks up a localized string similar to ошибка подключения №1. Повторите попытку позже..
         /// </summary>
         internal static string ErrorConnect {
             get {
@@ -83,7 +83,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка подключения №7.
+        ///   Looks up a localized string similar to ошибка подключения №7.
         /// </summary>
         internal static string ErrorEraseFlashConnection {
             get {
@@ -92,7 +92,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка подключения №9. Повторите попытку позже..
+        ///   Looks up a localized string similar to ошибка подключения №9. Повторите попытку позже..
         /// </summary>
         internal static string ErrorEraseFlashNoReply {
             get {
@@ -101,7 +101,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка операции №11.
+        ///   Looks up a localized string similar to ошибка операции №11.
         /// </summary>
         internal static string ErrorEraseFlashOperation {
             get {
@@ -110,7 +110,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка потери пакетов №12.
+        ///   Looks up a localized string similar to ошибка потери пакетов №12.
         /// </summary>
         internal static string ErrorEraseFlashPacketLost {
             get {
@@ -119,7 +119,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка подключения №48.
+        ///   Looks up a localized string similar to ошибка подключения №48.
         /// </summary>
         internal static string ErrorFullResetConnection {
             get {
@@ -128,7 +128,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка подключения №50. Повторите попытку позже..
+        ///   Looks up a localized string similar to ошибка подключения №50. Повторите попытку позже..
         /// </summary>
         internal static string ErrorFullResetNoReply {
             get {
@@ -137,7 +137,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка потери пакетов №51.
+        ///   Looks up a localized string similar to ошибка потери пакетов №51.
         /// </summary>
         internal static string ErrorFullResetPacketLost {
             get {
@@ -146,7 +146,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка подключения №1.
+        ///   Looks up a localized string similar to ошибка подключения №1.
         /// </summary>
         internal static string ErrorGoToBootloaderConnect {
             get {
@@ -155,7 +155,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка подключения №3. Повторите попытку позже..
+        ///   Looks up a localized string similar to ошибка подключения №3. Повторите попытку позже..
         /// </summary>
         internal static string ErrorGoToBootloaderNoReply {
             get {
@@ -164,7 +164,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка потери пакетов №4.
+        ///   Looks up a localized string similar to ошибка потери пакетов №4.
         /// </summary>
         internal static string ErrorGoToBootloaderPacketLost {
             get {
@@ -173,7 +173,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка подключения №2. Повторите попытку позже..
+        ///   Looks up a localized string similar to ошибка подключения №2. Повторите попытку позже..
         /// </summary>
         internal static string ErrorNoReply {
             get {
@@ -182,7 +182,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка подключения №99.
+        ///   Looks up a localized string similar to ошибка подключения №99.
         /// </summary>
         internal static string ErrorPacketLost {
             get {
@@ -191,7 +191,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка подключения №52.
+        ///   Looks up a localized string similar to ошибка подключения №52.
         /// </summary>
         internal static string ErrorProtocolVersionConnection {
             get {
@@ -200,7 +200,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка подключения №54. Повторите попытку позже..
+        ///   Looks up a localized string similar to ошибка подключения №54. Повторите попытку позже..
         /// </summary>
         internal static string ErrorProtocolVersionNoReply {
             get {
@@ -209,7 +209,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка потери пакетов №55.
+        ///   Looks up a localized string similar to ошибка потери пакетов №55.
         /// </summary>
         internal static string ErrorProtocolVersionPacketLost {
             get {
@@ -218,7 +218,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка подключения №32.
+        ///   Looks up a localized string similar to ошибка подключения №32.
         /// </summary>
         internal static string ErrorSTMResetConnection {
             get {
@@ -227,7 +227,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка подключения №34. Повторите попытку позже..
+        ///   Looks up a localized string similar to ошибка подключения №34. Повторите попытку позже..
         /// </summary>
         internal static string ErrorSTMResetNoReply {
             get {
@@ -236,7 +236,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка потери пакетов №35.
+        ///   Looks up a localized string similar to ошибка потери пакетов №35.
         /// </summary>
         internal static string ErrorSTMResetPacketLost {
             get {
@@ -245,7 +245,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка подключения №18.
+        ///   Looks up a localized string similar to ошибка подключения №18.
         /// </summary>
         internal static string ErrorWriteCRCConnection {
             get {
@@ -254,7 +254,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка подключения №20. Повторите попытку позже..
+        ///   Looks up a localized string similar to ошибка подключения №20. Повторите попытку позже..
         /// </summary>
         internal static string ErrorWriteCRCNoReply {
             get {
@@ -263,7 +263,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка операции №21.
+        ///   Looks up a localized string similar to ошибка операции №21: 0x{0} != 0x{1}.
         /// </summary>
         internal static string ErrorWriteCRCOperation2 {
             get {
@@ -272,7 +272,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка подключения №22.
+        ///   Looks up a localized string similar to ошибка подключения №22.
         /// </summary>
         internal static string ErrorWriteCRCPacketLost {
             get {
@@ -281,7 +281,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка подключения №13.
+        ///   Looks up a localized string similar to ошибка подключения №13.
         /// </summary>
         internal static string ErrorWriteFlashConnection {
             get {
@@ -290,7 +290,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - ошибка подключения №16.
+        ///   Looks up a localized string similar to ошибка подключения №16.
         /// </summary>
         internal static string ErrorWriteFlashPacketLost {
             get {
@@ -299,7 +299,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - full reset successfuly.
+        ///   Looks up a localized string similar to full reset successfuly.
         /// </summary>
         internal static string FullResetSuccess {
             get {
@@ -308,7 +308,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - go to bootloader successfuly.
+        ///   Looks up a localized string similar to go to bootloader successfuly.
         /// </summary>
         internal static string GoToBootloaderSuccess {
             get {
@@ -317,7 +317,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - protocol version: {1}.
+        ///   Looks up a localized string similar to protocol version: {0}.
         /// </summary>
         internal static string ProtocolVersionReceived1 {
             get {
@@ -326,7 +326,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - received state. Is stm firmware: {1}; is nrf firmware: {2}; is stm reset: {3}..
+        ///   Looks up a localized string similar to received state. Is bootloader: {0}; can update firmware: {1}.
         /// </summary>
         internal static string StateReceived2 {
             get {
@@ -335,7 +335,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - reset stm successfuly.
+        ///   Looks up a localized string similar to reset stm successfuly.
         /// </summary>
         internal static string STMResetSuccess {
             get {
@@ -344,7 +344,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - bootloader version: {1}.
+        ///   Looks up a localized string similar to bootloader version: {0}.
         /// </summary>
         internal static string VersionBootloader1 {
             get {
@@ -353,7 +353,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - nrf version: {1}.
+        ///   Looks up a localized string similar to nrf version: {0}.
         /// </summary>
         internal static string VersionNRF1 {
             get {
@@ -362,7 +362,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - STM version: {1}.
+        ///   Looks up a localized string similar to STM version: {0}.
         /// </summary>
         internal static string VersionSTM1 {
             get {
@@ -371,7 +371,7 @@ namespace Bled112Transport.Resources.Strings {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - check CRC operation successfuly.
+        ///   Looks up a localized string similar to check CRC operation successfuly.
         /// </summary>
         internal static string WriteCRCSuccess {
             get {
