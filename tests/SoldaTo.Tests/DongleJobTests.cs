@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Bled112Transport;
+using HexLib;
+using HexLib.Binary;
+using MelvoTo;
+using SoldaTo.Settings;
+using Xunit;
+
+namespace SoldaTo.Tests
+{
+    public class DongleJobTests
+    {
+        [Fact]
+        public void ScanFindsTheSupportedDevicesWithTheirFirmwareAndDiscardsTheOther()
+        {
+            using (var dongle = new StandIn())
+            {
+                BLEDevice[] devices = dongle.Scan();
+
+                Assert.Equal(new[] { "Pribezo 104233", "CS-DI (00:07:80:11:22:02)", "CS-DI (00:07:80:11:22:03)" }, devices.Select(d => d.DisplayName));
+                Assert.Equal(new[] { "Alarm 161218", "CSDI 161102", "bootloader" }, devices.Select(d => d.FirmwareDescription));
+                Assert.Equal(new[] { "2.1", "1.4", "1.4" }, devices.Select(d => d.NRFVersion.ToString()));
+                Assert.Equal(new[] { DeviceType.PRIBEZO, DeviceType.CSDI, DeviceType.CSDI }, devices.Select(d => d.DeviceType).ToArray());
+                Assert.True(devices[2].BootloaderMode);
+                Assert.Equal("Phone 7", dongle.Manager.DiscardedDevices.Items.Single().Name);
+            }
+        }
+
+        private static List<Tuple<FlasherLogicStage, bool>> Flash(string file, out FlasherLogicFinishReason reason)
+        {
+            var stages = new List<Tuple<FlasherLogicStage, bool>>();
+            var finished = new ManualResetEvent(false);
+            var result = FlasherLogicFinishReason.Unknown;
+            using (var dongle = new StandIn())
+            {
+                BLEDevice pribezo = dongle.Scan()[0];
+                var binaries = IntelHexBinaries.FromIntelHexParser(IntelHexParser.FromFile(file, false));
+                binaries.CompactRecordsWithMaximumBlockSize();
+
+                var logic = new FlasherLogic(EnvironmentInfo.Version);
+                logic.StageFinishedEvent += (sender, e) => stages.Add(Tuple.Create(e.Stage, e.Success));
+                logic.FinishedEvent += (sender, e) => { result = e.FinishReason; finished.Set(); };
+                logic.RunFlashingTask(pribezo, binaries);
+
+                Assert.True(finished.WaitOne(90000));
+                Assert.False(logic.Flashing);
+            }
+            reason = result;
+            return stages;
+        }
+
+        [Fact]
+        public void FlashingAGoodFileFinishesEveryStage()
+        {
+            FlasherLogicFinishReason reason;
+            var stages = Flash(FirmwareFiles.Firmware(size: 600), out reason);
+
+            Assert.Equal(FlasherLogicFinishReason.Success, reason);
+            Assert.Equal(new[] { FlasherLogicStage.JumpToBootloader, FlasherLogicStage.EraseFlash, FlasherLogicStage.WriteData, FlasherLogicStage.WriteCRC, FlasherLogicStage.Reboot }, stages.Select(s => s.Item1).ToArray());
+            Assert.True(stages.All(s => s.Item2));
+        }
+
+        [Fact]
+        public void FlashingAFileWithAWrongCRCFailsAtTheCRCStage()
+        {
+            FlasherLogicFinishReason reason;
+            var stages = Flash(FirmwareFiles.Firmware(crcOffset: 1), out reason);
+
+            Assert.Equal(FlasherLogicFinishReason.Error, reason);
+            Assert.Equal(Tuple.Create(FlasherLogicStage.WriteCRC, false), stages.Last());
+        }
+
+        [Fact]
+        public void CSDISettingsAreReadWrittenAndReadBack()
+        {
+            using (var dongle = new StandIn())
+            {
+                BLEDevice csdi = dongle.Scan()[1];
+
+                var io = new SettingsIO(csdi);
+                Assert.True(io.ReadRevision());
+                var parser = (CSDISettingsParser)SettingsSupport.ParserForDevice(csdi, io.Revision);
+                Assert.True(io.ReadSettings(parser.DataSize));
+                parser.ParseData(io.Data);
+                Assert.True(parser.Info.SlaveMode);
+                Assert.False(parser.Info.ESB);
+                Assert.True(parser.Info.AdditionalParam);
+
+                var control = new CSDISettingsControl();
+                control.SetupPraser(parser);
+                control.UpdateUI();
+                foreach (string radio in new[] { "radioModeMaster", "radioEsbOn", "radioAddOff" })
+                    SoldaToTests.Get<System.Windows.Forms.RadioButton>(control, radio).Checked = true;
+                control.UpdateParser();
+                Assert.True(io.WriteSettings(parser.Data));
+                Assert.True(io.Client.STMReset());
+
+                Assert.True(io.ReadSettings(parser.DataSize));
+                Assert.Equal(new byte[] { 0, 2, 1, 2 }, io.Data);
+                io.Client.Device.Disconnect();
+            }
+        }
+    }
+}
