@@ -93,7 +93,7 @@ namespace SoldaTo
             Task task = Task.Factory.StartNew(() =>
             {
                 FlashingImplementation(Client, Firmware, token);
-            }, token);
+            }, token, TaskCreationOptions.LongRunning, TaskScheduler.Default);
 
             return tokenSource;
         }

@@ -91,7 +91,7 @@ namespace SoldaTo
 
             gridDevices.AutoGenerateColumns = false;
             DeviceBindingSource = new BindingSource();
-            DeviceBindingSource.DataSource = new BindingList<BLEDevice>(BLEManager.DiscoveredDevices.Items);
+            DeviceBindingSource.DataSource = new UIThreadBindingList<BLEDevice>(gridDevices, BLEManager.DiscoveredDevices.Items);
             gridDevices.DataSource = DeviceBindingSource;
             BLEManager.DeviceFoundEvent += (object sender, BLEDeviceEventArgs e) =>
             {
@@ -402,6 +402,7 @@ namespace SoldaTo
         {
 			lblCompabilityInfo.Text = String.Empty;
 			cmdConfigure.Visible = SoldaTo.Settings.SettingsSupport.IsSettingSupported(SelectedDevice());
+			UpdateUI();
         }
 
         private void cmdConfigure_Click(object sender, EventArgs e)
