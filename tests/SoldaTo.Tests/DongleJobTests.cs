@@ -29,11 +29,12 @@ namespace SoldaTo.Tests
             }
         }
 
-        private static List<Tuple<FlasherLogicStage, bool>> Flash(string file, out FlasherLogicFinishReason reason)
+        /// <summary>Flashes the file into the Pribezo, as many times as asked (Retry runs it again).</summary>
+        private static List<Tuple<FlasherLogicStage, bool, FlasherLogicFinishReason>> Flash(string file, int runs = 1)
         {
-            var stages = new List<Tuple<FlasherLogicStage, bool>>();
-            var finished = new ManualResetEvent(false);
-            var result = FlasherLogicFinishReason.Unknown;
+            var stages = new List<Tuple<FlasherLogicStage, bool, FlasherLogicFinishReason>>();
+            var finished = new AutoResetEvent(false);
+            var reason = FlasherLogicFinishReason.Unknown;
             using (var dongle = new StandIn())
             {
                 BLEDevice pribezo = dongle.Scan()[0];
@@ -41,36 +42,37 @@ namespace SoldaTo.Tests
                 binaries.CompactRecordsWithMaximumBlockSize();
 
                 var logic = new FlasherLogic(EnvironmentInfo.Version);
-                logic.StageFinishedEvent += (sender, e) => stages.Add(Tuple.Create(e.Stage, e.Success));
-                logic.FinishedEvent += (sender, e) => { result = e.FinishReason; finished.Set(); };
-                logic.RunFlashingTask(pribezo, binaries);
-
-                Assert.True(finished.WaitOne(90000));
-                Assert.False(logic.Flashing);
+                logic.StageFinishedEvent += (sender, e) => stages.Add(Tuple.Create(e.Stage, e.Success, reason));
+                logic.FinishedEvent += (sender, e) => { stages.Add(Tuple.Create(FlasherLogicStage.Finished, true, e.FinishReason)); finished.Set(); };
+                for (int i = 0; i < runs; i++)
+                {
+                    logic.RunFlashingTask(pribezo, binaries);
+                    Assert.True(finished.WaitOne(90000));
+                    Thread.Sleep(100);
+                    Assert.False(logic.Flashing);
+                }
             }
-            reason = result;
             return stages;
         }
 
         [Fact]
         public void FlashingAGoodFileFinishesEveryStage()
         {
-            FlasherLogicFinishReason reason;
-            var stages = Flash(FirmwareFiles.Firmware(size: 600), out reason);
+            var stages = Flash(FirmwareFiles.Firmware(size: 600));
 
-            Assert.Equal(FlasherLogicFinishReason.Success, reason);
-            Assert.Equal(new[] { FlasherLogicStage.JumpToBootloader, FlasherLogicStage.EraseFlash, FlasherLogicStage.WriteData, FlasherLogicStage.WriteCRC, FlasherLogicStage.Reboot }, stages.Select(s => s.Item1).ToArray());
+            Assert.Equal(new[] { FlasherLogicStage.JumpToBootloader, FlasherLogicStage.EraseFlash, FlasherLogicStage.WriteData, FlasherLogicStage.WriteCRC, FlasherLogicStage.Reboot, FlasherLogicStage.Finished }, stages.Select(s => s.Item1).ToArray());
             Assert.True(stages.All(s => s.Item2));
+            Assert.Equal(FlasherLogicFinishReason.Success, stages.Last().Item3);
         }
 
         [Fact]
-        public void FlashingAFileWithAWrongCRCFailsAtTheCRCStage()
+        public void FlashingAFileWithAWrongCRCFailsAtTheCRCStageAgainOnRetry()
         {
-            FlasherLogicFinishReason reason;
-            var stages = Flash(FirmwareFiles.Firmware(crcOffset: 1), out reason);
+            var stages = Flash(FirmwareFiles.Firmware(crcOffset: 1), 2);
 
-            Assert.Equal(FlasherLogicFinishReason.Error, reason);
-            Assert.Equal(Tuple.Create(FlasherLogicStage.WriteCRC, false), stages.Last());
+            var failures = stages.Where(s => !s.Item2).Select(s => s.Item1).ToArray();
+            Assert.Equal(new[] { FlasherLogicStage.WriteCRC, FlasherLogicStage.WriteCRC }, failures);
+            Assert.Equal(new[] { FlasherLogicFinishReason.Error, FlasherLogicFinishReason.Error }, stages.Where(s => s.Item1 == FlasherLogicStage.Finished).Select(s => s.Item3).ToArray());
         }
 
         [Fact]

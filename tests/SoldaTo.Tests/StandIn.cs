@@ -24,7 +24,7 @@ namespace SoldaTo.Tests
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DongleStandIn.exe");
             var start = new ProcessStartInfo("socat", string.Format("pty,raw,echo=0,link={0} \"EXEC:mono {1} {0}\"", port, exe));
             start.UseShellExecute = false;
-            start.EnvironmentVariables["MONO_REGISTRY_PATH"] = TestHost.RegistryPath;
+            start.EnvironmentVariables["MONO_REGISTRY_PATH"] = port + "-registry";
             socat = Process.Start(start);
             for (int i = 0; i < 100 && !File.Exists(port); i++)
                 Thread.Sleep(50);
