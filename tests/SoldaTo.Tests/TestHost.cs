@@ -9,7 +9,7 @@ namespace SoldaTo.Tests
     {
         public static readonly string RepoRoot = FindRepoRoot();
 
-        /// <summary>A copy of stubs/registry (no dongle plugged in) that Mono's registry reads.</summary>
+        /// <summary>A copy of stubs/registry's USB key (no dongle plugged in) that Mono's registry reads.</summary>
         public static readonly string RegistryPath = CopyRegistry();
 
         private static string FindRepoRoot()
@@ -22,14 +22,10 @@ namespace SoldaTo.Tests
 
         private static string CopyRegistry()
         {
-            string source = Path.Combine(RepoRoot, "stubs", "registry");
+            const string usb = "LocalMachine/system/currentcontrolset/enum/usb/values.xml";
             string target = Path.Combine(Path.GetTempPath(), "soldato-registry-" + Guid.NewGuid().ToString("N"));
-            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-            {
-                string copy = target + file.Substring(source.Length);
-                Directory.CreateDirectory(Path.GetDirectoryName(copy));
-                File.Copy(file, copy);
-            }
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(target, usb)));
+            File.Copy(Path.Combine(RepoRoot, "stubs", "registry", usb), Path.Combine(target, usb));
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", target);
             return target;
         }
