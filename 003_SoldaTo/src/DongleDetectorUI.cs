@@ -75,8 +75,6 @@ namespace SoldaTo
 
         private void ShowError(BLESerialPortInfo.DetectFirstFreeBluetoothDeviceResult result)
         {
-            bool changed = !CheckTimer.Enabled;
-
             switch (result)
             {
                 case BLESerialPortInfo.DetectFirstFreeBluetoothDeviceResult.DongleNotFound:
@@ -92,8 +90,6 @@ namespace SoldaTo
 
             Wizard.MoveToPage((int)WizardPage.PageBleDeviceError);
             CheckTimer.Start();
-            if (changed)
-                StateChangedEvent.SafeInvoke(this, new DongleDetectorStateChangedEventArgs(false));
         }
 
         public void Dispose()
