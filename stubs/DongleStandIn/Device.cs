@@ -59,7 +59,7 @@ namespace DongleStandIn
         private readonly byte[] minFlasherVersion = { 0, 1, 0, 0 };
         private readonly byte[] bootloaderVersion = { 0, 1, 0, 2 };
         private readonly Dictionary<uint, byte> flash = new Dictionary<uint, byte>();
-        private readonly List<byte> frame = new List<byte>();
+        private StuffedRepliesDecoder frame = new StuffedRepliesDecoder();
         private bool flashChecked;
         private ushort writeCommands;
         private byte[] lastCRC = new byte[4];
@@ -77,18 +77,12 @@ namespace DongleStandIn
         /// <summary>Bytes written to TX: a zero closes a frame, which is unstuffed and answered.</summary>
         public void Write(byte[] data)
         {
-            foreach (byte b in data)
-            {
-                if (b != 0)
-                    frame.Add(b);
-                else if (frame.Count > 0)
-                {
-                    byte[] command = CuckooStuff.Unstuff(frame.ToArray());
-                    frame.Clear();
-                    if (command.Length >= 3)
-                        Answer(command[1], (IGLARFCommandType)command[2], command.Skip(3).ToArray());
-                }
-            }
+            if (!frame.ParseData(data))
+                return;
+            byte[] command = frame.UnstuffedData;
+            frame = new StuffedRepliesDecoder();
+            if (command.Length >= 3)
+                Answer(command[1], (IGLARFCommandType)command[2], command.Skip(3).ToArray());
         }
 
         private void Answer(byte node, IGLARFCommandType type, byte[] p)
