@@ -31,7 +31,7 @@ namespace MelvoTo
         {
             string name = string.Empty;
             AdvertisingNames.TryGetValue(device, out name);
-            return name;
+            return name ?? string.Empty;
         }
 
 	    public static DeviceType computeDeviceType(string name, out bool ok)

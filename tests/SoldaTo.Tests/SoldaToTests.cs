@@ -42,6 +42,9 @@ namespace SoldaTo.Tests
                 Assert.Equal("Firmware for CS-DI, version 161218, Descriptor.", info.Text);
                 Assert.Equal(0x08010000u, chooser.Binaries.StartAddress);
 
+                Assert.True(chooser.OpenFile(FirmwareFiles.Firmware((DeviceType)13)));
+                Assert.Equal("Firmware for , version 161218, Descriptor.", info.Text);
+
                 string broken = FirmwareFiles.Firmware();
                 var lines = System.IO.File.ReadAllLines(broken);
                 lines[3] = lines[3].Substring(0, lines[3].Length - 1) + "0";
