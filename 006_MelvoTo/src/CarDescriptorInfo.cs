@@ -75,7 +75,7 @@ namespace MelvoTo
             if (!parser.IsEncriptedFirmware)
                 throw new ArgumentException("Firmware file is not encrypted");
 
-            var data = parser.GetMetainformationData();
+            var data = parser.GetDescriptorData();
             byte revision = HeaderParser.ParseHeader(MaxSupportedRevision, data);
 
             var parserInstance = ParserForRevision(revision);

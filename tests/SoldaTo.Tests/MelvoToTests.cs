@@ -94,13 +94,14 @@ namespace SoldaTo.Tests
         }
 
         [Fact]
-        public void CarDescriptorFromMetaRecordsOrImage()
+        public void CarDescriptorFromDescriptorRecordsOrImage()
         {
             byte[] descriptor = FirmwareFiles.Descriptor("  Car 7  ");
 
             Assert.Equal("Car 7", CarDescriptorInfoFactory.ParseData(descriptor).Name);
             Assert.Equal("Car 7", CarDescriptorInfoFactory.ParseSelective(Parse(FirmwareFiles.Records(CarDescriptorInfoFactory.Address, descriptor))).Info.Name);
-            Assert.Equal("Car 7", CarDescriptorInfoFactory.ParseSelective(Parse(FirmwareFiles.Records(0, new byte[16], 1, descriptor))).Info.Name);
+            byte[] info = FirmwareFiles.StmInfo(DeviceType.CSDI, new NumericVersion(1, 0), new NumericVersion(1, 0));
+            Assert.Equal("Car 7", CarDescriptorInfoFactory.ParseSelective(Parse(FirmwareFiles.Records(0, new byte[16], 1, info, descriptor))).Info.Name);
             Assert.Null(CarDescriptorInfoFactory.ParseData(descriptor.Take(21).ToArray()));
         }
 
