@@ -23,6 +23,8 @@ namespace WizardPagesControl
             {
                 e.Cancel = blockTabChange;
             }
+
+            base.OnSelecting(e);
         }
 
         public void MoveToPage(int index)

@@ -16,12 +16,15 @@ namespace SoldaTo.Tests
                 wizard.TabPages.Add(new TabPage("two"));
                 form.Controls.Add(wizard);
                 Assert.NotEqual(System.IntPtr.Zero, wizard.Handle);
+                var selecting = 0;
+                wizard.Selecting += (sender, e) => selecting++;
 
                 wizard.SelectedIndex = 1;
                 Assert.Equal(0, wizard.SelectedIndex);
 
                 wizard.MoveToPage(1);
                 Assert.Equal(1, wizard.SelectedIndex);
+                Assert.Equal(2, selecting);
                 wizard.SelectedIndex = 0;
                 Assert.Equal(1, wizard.SelectedIndex);
             }
