@@ -57,6 +57,7 @@ namespace HexLib
                     }
                 }
             }
+            Valid = false;
             return false;
         }
 

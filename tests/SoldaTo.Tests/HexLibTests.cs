@@ -42,6 +42,11 @@ namespace SoldaTo.Tests
             Assert.False(parser.Parse(path));
             Assert.Equal(new[] { 2, 3, 4 }, parser.ErrorLines.Select(e => e.LineNumber));
             Assert.Null(IntelHexParser.FromFile(path));
+
+            lines.RemoveRange(1, 3);
+            lines.RemoveAt(lines.Count - 1);         // no end-of-file record
+            File.WriteAllLines(path, lines);
+            Assert.Null(IntelHexParser.FromFile(path));
         }
 
         [Fact]
