@@ -26,6 +26,20 @@ namespace SoldaTo.Tests
                 Assert.Equal(new[] { DeviceType.PRIBEZO, DeviceType.CSDI, DeviceType.CSDI }, devices.Select(d => d.DeviceType).ToArray());
                 Assert.True(devices[2].BootloaderMode);
                 Assert.Equal("Phone 7", dongle.Manager.DiscardedDevices.Items.Single().Name);
+
+                // The port fails while a device is read: a port error; reattached, scanned and stopped: none.
+                var portErrors = new List<bool>();
+                dongle.Manager.DiscoveryTaskFinishedEvent += (sender, e) => portErrors.Add(e.SerialPortError);
+                dongle.Manager.DiscoveredDevices.ClearWithEvents();
+                Assert.True(dongle.Manager.StartScanning());
+                Assert.True(SpinWait.SpinUntil(() => dongle.Manager.DiscoveredDevices.Items.Count > 0, 10000));
+                dongle.Manager.Port.Close();
+                Assert.True(dongle.Manager.DiscoveryFinishTask.Wait(10000));
+                Assert.True(dongle.Manager.AttachSerialPort());
+                Assert.True(dongle.Manager.StartScanning());
+                dongle.Manager.StopScanning();
+                Assert.True(dongle.Manager.DiscoveryFinishTask.Wait(5000));
+                Assert.Equal(new[] { true, false }, portErrors);
             }
         }
 
@@ -102,6 +116,17 @@ namespace SoldaTo.Tests
 
                 Assert.True(io.ReadSettings(parser.DataSize));
                 Assert.Equal(new byte[] { 0, 2, 1, 2 }, io.Data);
+
+                // A reply awaited with StartWaitForReply is reported; a write waits for its own completion.
+                BLEDevice device = io.Client.Device;
+                device.StartWaitForReply();
+                Assert.True(device.WriteTx(UARTEmulatorCommandEncoder.Encode(new IGLARFGetStateCommand())));
+                Assert.True(SpinWait.SpinUntil(device.ReplyHasBeenReceived, 2000));
+                byte[] reply;
+                Assert.True(device.WriteAttributeAndWaitForNotification(device.TxCharacteristicHandle, UARTEmulatorCommandEncoder.Encode(new IGLARFGetDescriptionCommand()), out reply));
+                Assert.Equal("CSDI", IGLARFGetDescriptionReply.FromData(UARTEmulatorCommandEncoder.Decode(reply)).FirmwareInfo);
+                device.OperationTimeout = 0;
+                Assert.False(device.WriteTx(UARTEmulatorCommandEncoder.Encode(new IGLARFGetStateCommand())));
                 io.Client.Device.Disconnect();
             }
         }

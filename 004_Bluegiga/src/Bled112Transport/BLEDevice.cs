@@ -188,7 +188,7 @@ namespace Bled112Transport
 
     public byte[] LastReadedAttibuteData { get; private set; }
 
-    public BLEDevice(BLEDevice device, BLEManager manager) : this(device.AddressData, device.Name, device.RSSI, device.BLEManager)
+    public BLEDevice(BLEDevice device, BLEManager manager) : this(device.AddressData, device.Name, device.RSSI, manager)
     {
     }
 
@@ -345,6 +345,7 @@ namespace Bled112Transport
 
       _WaitForWrite.Value = false;
       _WaitForRead.Value = false;
+      _WriteResetEvent.Reset();
 
       value = this.LastReadedAttibuteData;
       return replyReceived;
@@ -404,7 +405,7 @@ namespace Bled112Transport
 
     public bool ReplyHasBeenReceived()
     {
-      return !_WaitForRead.Value;
+      return !_WaitForRead.Value && _ReadResetEvent.WaitOne(0);
     }
 
     public void ResetWaitForReply()
@@ -487,6 +488,7 @@ namespace Bled112Transport
         if (_WaitForRead.Value)
         {
           this.LastReadedAttibuteData = e.value;
+          _WaitForRead.Value = false;
           _ReadResetEvent.Set();
         }
         this.DeviceAttributeReadedEvent.SafeInvoke(this, new BLEDeviceAttributeReadedEventArgs(this, e.atthandle, e.value));
@@ -544,6 +546,7 @@ namespace Bled112Transport
     public void Dispose()
     {
       this.RSSILogic.Dispose();
+      ClearEvents();
     }
 
     #endregion

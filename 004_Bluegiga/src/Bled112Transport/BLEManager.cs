@@ -165,6 +165,7 @@ namespace Bled112Transport
             ProcessedWithErrorDevices.ClearWithEvents();
 
             DiscoveryMode = true;
+            DiscoveryError = BLEServiceEnumerator.ErrorType.NoError;
             DiscoveryCancel = new CancellationTokenSource();
             DiscoveryLogicTask = new Task(()=>DiscoveryImplementation());
             DiscoveryFinishTask = DiscoveryLogicTask.ContinueWith((t)=>
@@ -172,7 +173,7 @@ namespace Bled112Transport
                     if (DiscoveryError == BLEServiceEnumerator.ErrorType.PortError)
                     {
                         DiscoveryMode = false;
-                        DiscoveryTaskFinishedEvent.SafeInvoke(this,new BLEManagerDiscoveryTaskFinishedEventArgs(false));
+                        DiscoveryTaskFinishedEvent.SafeInvoke(this,new BLEManagerDiscoveryTaskFinishedEventArgs(true));
                         return;
                     }
 
@@ -184,7 +185,13 @@ namespace Bled112Transport
                 });
             DiscoveryLogicTask.Start();
 
-            return SendCommand(BGLib.BLECommandGAPDiscover(2));
+            if (SendCommand(BGLib.BLECommandGAPDiscover(2)))
+            {
+                return true;
+            }
+
+            DiscoveryCancel.Cancel();
+            return false;
         }
 
         public void StopScanning()

@@ -154,7 +154,7 @@ namespace Bled112Transport
         {
             if ((Device == null) || Device.ConnectionHandle != e.connection)
             {
-                DiscoveryResetEvent.Set();
+                return;
             }
             else
             {

@@ -611,7 +611,10 @@ namespace Bled112Transport
                     return false;
 
                 if(!Device.InitUART())
+                {
+                    Device.Disconnect();
                     return false;
+                }
                 
                 NumericVersion flasherVersion;
                 SetProtocolVersion(this.FlasherVersion, out flasherVersion);
