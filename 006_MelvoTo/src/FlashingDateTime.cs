@@ -23,7 +23,7 @@ namespace MelvoTo
 		{ return Value.ToString(); }
 
         public string ToISO8601String()
-        { return Value.ToString(DateTimeFormat);}
+        { return Value.ToUniversalTime().ToString(DateTimeFormat, System.Globalization.CultureInfo.InvariantCulture);}
         
 		public byte[] toByteArray()
         { return Encoding.ASCII.GetBytes(ToISO8601String()); }

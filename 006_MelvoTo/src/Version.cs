@@ -123,7 +123,7 @@ namespace MelvoTo
 
         public bool isNumeric(string code)
         {
-            foreach (var c in Text)
+            foreach (var c in code)
                 if (!Char.IsDigit(c))
                     return false;
 
