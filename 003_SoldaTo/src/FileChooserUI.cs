@@ -65,15 +65,17 @@ namespace SoldaTo
 
         private string OpenFileDialog()
         {
-            OpenFileDialog open = new OpenFileDialog();
-            open.Filter = "Intel HEX firmware (*.hex)|*.hex|All files (*.*)|*.*";
-            open.FilterIndex = 1;
-            open.RestoreDirectory = true;
-            if (open.ShowDialog() == DialogResult.OK)
+            using (OpenFileDialog open = new OpenFileDialog())
             {
-                return open.FileName;
+                open.Filter = "Intel HEX firmware (*.hex)|*.hex|All files (*.*)|*.*";
+                open.FilterIndex = 1;
+                open.RestoreDirectory = true;
+                if (open.ShowDialog() == DialogResult.OK)
+                {
+                    return open.FileName;
+                }
+                return string.Empty;
             }
-            return string.Empty;
         }
 
         private bool ParseHexFile(string fileName)

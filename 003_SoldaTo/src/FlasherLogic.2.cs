@@ -92,7 +92,15 @@ namespace SoldaTo
 
             Task task = Task.Factory.StartNew(() =>
             {
-                FlashingImplementation(Client, Firmware, token);
+                try
+                {
+                    FlashingImplementation(Client, Firmware, token);
+                }
+                catch (Exception)
+                {
+                    Flashing = false;
+                    FinishedEvent.SafeInvoke(this, new FlasherLogicFinishedEventArgs(FlasherLogicFinishReason.Error));
+                }
             }, token, TaskCreationOptions.LongRunning, TaskScheduler.Default);
 
             return tokenSource;
@@ -218,7 +226,7 @@ namespace SoldaTo
 
         private void SaveDisconnect(IGLARFClient client, CancellationToken token)
         {
-            FullReset(client, token);
+            FullReset(client, CancellationToken.None);
             TaskUtils.Delay(2000).Wait();
             Client.Device.Disconnect();
         }

@@ -259,7 +259,7 @@ namespace SoldaTo
                     e.Cancel = true;
                 }
             }
-            else
+            if (!e.Cancel)
             {
                 SoldaTo.Properties.Settings.Default.LastFile = FileChooser.FilePath;
                 SoldaTo.Properties.Settings.Default.Save();
