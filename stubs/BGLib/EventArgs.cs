@@ -1,6 +1,6 @@
 /*
  * Stand-in for part of Bluegiga's BGLib (not served by any registry): the event argument classes
- * that the delegate files under 004_Bluegiga/src/Bluegiga name and nothing here raises. They carry
+ * that the delegate files under Bled112Transport/src/Bluegiga name and nothing here raises. They carry
  * no data. The events the program uses are in BGLib.cs.
  */
 namespace Bluegiga.BLE.Events.ATTClient

@@ -8,6 +8,6 @@ export MONO_REGISTRY_PATH=${MONO_REGISTRY_PATH:-$root/stubs/registry}
 export LD_PRELOAD=$root/stubs/host/libhostglue.so
 export MONO_IOMAP=all
 if [ -n "${DISPLAY:-}" ]; then
-    exec mono "$root/003_SoldaTo/bin/Debug/net48/SoldaTo.exe"
+    exec mono "$root/SoldaTo/bin/Debug/net48/SoldaTo.exe"
 fi
-exec xvfb-run -a -s "-screen 0 1024x768x24" mono "$root/003_SoldaTo/bin/Debug/net48/SoldaTo.exe"
+exec xvfb-run -a -s "-screen 0 1024x768x24" mono "$root/SoldaTo/bin/Debug/net48/SoldaTo.exe"
