@@ -85,7 +85,7 @@ namespace SoldaTo
         public CancellationTokenSource RunFlashingTask(Bled112Transport.BLEDevice device, IntelHexBinaries binaries)
         {
             Client.Device = device;
-            Firmware = new UARTEmulatorFirmwareProcessor(IGLARFNode.PribezoRF, binaries, PauseBetweenReplyCheck);
+            Firmware = new UARTEmulatorFirmwareProcessor(IGLARFNode.PribezoRF, binaries, BLEWriteAttributeDataSize);
             
             CancellationTokenSource tokenSource = new CancellationTokenSource();
             CancellationToken token = tokenSource.Token;
