@@ -1,4 +1,5 @@
 using System.Drawing;
+using Bled112Transport;
 
 namespace SoldaTo
 {
@@ -10,8 +11,8 @@ namespace SoldaTo
 
         public static Color FromRSSI(sbyte rssi)
         {
-            if (rssi >= -70) return GoodColor;
-            if (rssi <= -80) return BadColor;
+            if (rssi >= RSSI.GoodRSSILimit) return GoodColor;
+            if (rssi <= RSSI.BadRSSILimit) return BadColor;
             return WarningColor;
         }
     }

@@ -123,7 +123,7 @@ namespace Bled112Transport
           sbyte oldRSSI = _RSSI;
           _RSSI = value;
           NotifyPropertyChanged("DisplayRSSI");
-          if (oldRSSI == -128) DeviceAppearedEvent.SafeInvoke(this, new BLEDeviceEventArgs(this));
+          if (oldRSSI == Bled112Transport.RSSI.Offline) DeviceAppearedEvent.SafeInvoke(this, new BLEDeviceEventArgs(this));
         }
       }
     }
@@ -133,14 +133,14 @@ namespace Bled112Transport
     {
       get
       {
-        return _RSSI != -128;
+        return _RSSI != Bled112Transport.RSSI.Offline;
       }
     }
     public string DisplayRSSI
     {
       get
       {
-        if (this.RSSI == -128) return "offline";
+        if (this.RSSI == Bled112Transport.RSSI.Offline) return "offline";
         return this.RSSI.ToString();
       }
     }

@@ -55,8 +55,8 @@ namespace Bled112Transport
         public BLEDeviceRSSI()
         {
             LastUpdateTime = DateTime.Now;
-            CurrentRSSI = -93;
-            AveragedRSSI = -93;
+            CurrentRSSI = RSSI.Min;
+            AveragedRSSI = RSSI.Min;
             RSSIAveragingCount = DefaultRSSIAveraging;
             RSSIAveragingSum = 0;
             RSSIAveragingIndex = 0;
@@ -82,7 +82,7 @@ namespace Bled112Transport
 
         void onCommunicationTimeout(object state)
         {
-            RSSIUpdated.SafeInvoke(this, new BLEDeviceRSSIUpdatedEventArgs(-128));
+            RSSIUpdated.SafeInvoke(this, new BLEDeviceRSSIUpdatedEventArgs(RSSI.Offline));
         }
 
         public void Dispose()
