@@ -37,8 +37,7 @@ namespace MelvoTo
         { }
         protected override void parseData(byte[] data)
         {
-            const int pre_pos = 4;
-            int pos = pre_pos;
+            int pos = HeaderParser.RevisionPos;
             Info.Revision = data[pos];
             pos++;
             Info.Name = BinUtils.GetASCIIString(data, pos, CarDescriptorInfo.MaxNameLength).Trim();

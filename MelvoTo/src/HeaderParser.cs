@@ -26,8 +26,6 @@ namespace MelvoTo
 
 		static public byte ParseDescription(byte MaxSupportedRevision, uint address, IntelHexBinaries binaries)
 		{
-			const int HeaderSize = sizeof(UInt32) + sizeof(byte);
-
 			byte[] headerData;
 			if (!binaries.GetBinarySlice(address, HeaderSize, out headerData))
 				throw new ArgumentException("Header data not found");

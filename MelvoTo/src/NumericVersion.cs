@@ -74,7 +74,7 @@ namespace MelvoTo
 
 		public byte[] toByteArray()
 		{
-			byte[] res = new byte[4];
+			byte[] res = new byte[DataSize];
 			Extensions.SetData(res, 0, BitConverter.GetBytes(MajorVersion));
 			Extensions.SetData(res, 2, BitConverter.GetBytes(MinorVersion));
 			return res;

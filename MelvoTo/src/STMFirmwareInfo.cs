@@ -47,7 +47,7 @@ namespace MelvoTo
 
         protected override void parseData(byte[] data)
         {
-            int pos = 4;
+            int pos = HeaderParser.RevisionPos;
             Info.Revision = data[pos];
             pos++;
             Info.MemorySize = BitConverter.ToUInt16(data, pos);
@@ -75,7 +75,7 @@ namespace MelvoTo
 
         protected override void parseData(byte[] data)
         {
-            int pos = 4;
+            int pos = HeaderParser.RevisionPos;
             Info.Revision = data[pos];
             pos++;
             Info.MemorySize = BitConverter.ToUInt16(data, pos);

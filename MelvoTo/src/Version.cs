@@ -21,7 +21,7 @@ namespace MelvoTo
             {
                 if (data == null)
                     throw new ArgumentNullException("version");
-                if ((data.Length - startIndex) < 4)          /* Expected size is 4 */
+                if ((data.Length - startIndex) < DataSize)
                     throw new ArgumentException(string.Format("Wrong version array size ({0}) or startIndex ({1})", data.Length, startIndex));
 
                 if (bluetoothDataOrder)
