@@ -413,10 +413,10 @@ namespace Bled112Transport
         {
             STMFirmwareVersion stmVersion = null;
 
-            NumericVersion flasherVersion;
-            if (client.SetProtocolVersion(FlasherVersion,out flasherVersion))
+            NumericVersion minSupportedVersion;
+            if (client.SetProtocolVersion(FlasherVersion,out minSupportedVersion))
             {
-                client.Device.MinSupportedFlasherVersion = flasherVersion;
+                client.Device.MinSupportedFlasherVersion = minSupportedVersion;
             }
             TaskUtils.Delay(50).Wait();
 
@@ -445,14 +445,14 @@ namespace Bled112Transport
             }
             else
             {
-                Boolean application;
-                Boolean state;
+                Boolean bootloader;
+                Boolean canReflash;
 
-                if (client.GetState(out application, out state))
+                if (client.GetState(out bootloader, out canReflash))
                 {
                     client.Device.InformationReceived = true;
 
-                    if (application)
+                    if (bootloader)
                     {
                         client.Device.BootloaderMode = true;
 

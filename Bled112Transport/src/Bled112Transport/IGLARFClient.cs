@@ -616,8 +616,8 @@ namespace Bled112Transport
                     return false;
                 }
                 
-                NumericVersion flasherVersion;
-                SetProtocolVersion(this.FlasherVersion, out flasherVersion);
+                NumericVersion minSupportedVersion;
+                SetProtocolVersion(this.FlasherVersion, out minSupportedVersion);
             }
 
             return true;
