@@ -296,7 +296,7 @@ namespace Bled112Transport
 
       _WaitForDisconect.Reset();
 
-      return replyReceived; ;
+      return replyReceived;
     }
 
     public bool StopConnectionProcedure()

@@ -14,7 +14,7 @@ namespace Bled112Transport
 		public const int VersionSizeOld = 2;
         public const int VersionSizeNew = 4;
 		public const int VersionStartIndex = IGLARFReply.HeaderLength + 1;
-		public const int TargetTypeIndex = 3;
+		public const int TargetTypeIndex = IGLARFReply.HeaderLength;
 
 		public IGLARFGetVersionCommandTarget Target { get; private set; }
 

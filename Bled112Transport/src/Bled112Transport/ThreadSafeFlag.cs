@@ -8,7 +8,7 @@ namespace Bled112Transport
 {
 	public class ThreadSafeFlag
 	{
-		private int _Value = default(int);
+		private int _Value;
 
 		public bool Value
 		{

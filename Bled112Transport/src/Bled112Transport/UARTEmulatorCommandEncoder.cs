@@ -12,8 +12,7 @@ namespace Bled112Transport
     {
         public static byte[] Encode(IGLARFCommand command)
         {
-            byte[] encodedData = null;
-            encodedData = CuckooStuff.Stuff(command.toByteArray().ToArray());
+            byte[] encodedData = CuckooStuff.Stuff(command.toByteArray().ToArray());
 
             // The new array is two bytes longer and the copy starts at offset 1, so the first and
             // last bytes stay zero; five stuffed bytes become a seven-byte frame.
