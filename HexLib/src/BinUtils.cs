@@ -244,7 +244,7 @@ namespace HexLib {
         /// <param name="count">Size of firmware array</param>
         /// <returns>New byte array</returns>
         public static byte[] FirmwareArray(int count) {
-            return (from x in Enumerable.Repeat<byte>((byte)0xFF, count) select x).ToArray<byte>();
+            return (from x in Enumerable.Repeat<byte>(0xFF, count) select x).ToArray<byte>();
         }
 
         /// <summary>

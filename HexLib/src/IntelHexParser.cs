@@ -141,9 +141,9 @@ namespace HexLib
             public int LineNumber { get; private set; }
             public string Text { get; private set; }
 
-            public ErrorLine(int lineNimber, string text)
+            public ErrorLine(int lineNumber, string text)
             {
-                LineNumber = lineNimber;
+                LineNumber = lineNumber;
                 Text = text;
             }
         }

@@ -94,9 +94,9 @@ namespace HexLib
             // Checksum
             int recordLen = arr.Length;
             byte cs = arr[recordLen - 1];
-            byte cs_calulated = BinUtils.Checksum(arr, recordLen - 1);
-            if (cs != cs_calulated)
-                throw new IntelHexRecordParserChecksumException(cs, cs_calulated);
+            byte cs_calculated = BinUtils.Checksum(arr, recordLen - 1);
+            if (cs != cs_calculated)
+                throw new IntelHexRecordParserChecksumException(cs, cs_calculated);
 
             // Type
             type = arr[TypeByte];

@@ -107,7 +107,7 @@ namespace HexLib.Binary {
                         result.StartAddress = binDataRecord.Address;
                     }
 
-                    uint endAddress = binDataRecord.Address + (uint)binDataRecord.DeclaredDataLength - 1;
+                    uint endAddress = binDataRecord.Address + binDataRecord.DeclaredDataLength - 1;
                     if (endAddress > result.EndAddress) {
                         result.EndAddress = endAddress;
                     }
