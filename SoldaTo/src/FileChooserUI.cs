@@ -12,7 +12,7 @@ namespace SoldaTo
     public class FileChooserUI
     {
         private static readonly Color ValidTextColor = Color.ForestGreen;
-        private static readonly Color InvalidTextCoilor = Color.Red;
+        private static readonly Color InvalidTextColor = Color.Red;
 
         public IntelHexParser Parser { get; private set; }
         public IntelHexBinaries Binaries { get; private set; }
@@ -121,10 +121,10 @@ namespace SoldaTo
                 return false;
             }
 
-            return CheckMetaindormation();
+            return CheckMetainformation();
         }
 
-        private bool CheckMetaindormation()
+        private bool CheckMetainformation()
         {
             FirmwareInfo = STMFirmwareInfoFactory.FromData(Parser.GetMetainformationData());
             DescriptorInfo = CarDescriptorInfoFactory.ParseData(Parser.GetDescriptorData());
@@ -160,7 +160,7 @@ namespace SoldaTo
         {
             TextBoxControl.Text = FileName;
             Tooltip.SetToolTip(TextBoxControl, FilePath);
-            InfoLabelControl.ForeColor = Valid ? ValidTextColor : InvalidTextCoilor;
+            InfoLabelControl.ForeColor = Valid ? ValidTextColor : InvalidTextColor;
             InfoLabelControl.Text = Info;
         }
     }

@@ -51,8 +51,8 @@ namespace SoldaTo
       logic.ResetProgressEvent += OnResetProgress;
       logic.ProgressEvent += OnProgress;
 
-      logic.StartedEvent += OnStartFlasing;
-      logic.FinishedEvent += OnFinishFlasing;
+      logic.StartedEvent += OnStartFlashing;
+      logic.FinishedEvent += OnFinishFlashing;
 
       logic.StageStartedEvent += OnStageStarted;
       logic.StageFinishedEvent += OnStageFinished;
@@ -60,7 +60,7 @@ namespace SoldaTo
       logic.ClosingConnectionEvent += OnClosingConnection;
     }
 
-    public void OnStartFlasing(object sender, EventArgs e)
+    public void OnStartFlashing(object sender, EventArgs e)
     {
       // The start time is taken before the timer runs, so the first tick, one interval later,
       // shows about 00:01.
@@ -128,13 +128,13 @@ namespace SoldaTo
 
     private void OnClosingConnection(object sender, EventArgs e)
     {
-      // The exit button stays disabled from here until OnFinishFlasing enables it again, labelled
+      // The exit button stays disabled from here until OnFinishFlashing enables it again, labelled
       // Ok.
       UpdateExitFlashingButton(Resources.Strings.FlasherLogicUIController.Cancel, false);
       SetResultMessage(Resources.Strings.FlasherLogicUIController.FinishOperation, SystemColors.ControlText);
     }
 
-    private void OnFinishFlasing(object sender, FlasherLogicFinishedEventArgs e)
+    private void OnFinishFlashing(object sender, FlasherLogicFinishedEventArgs e)
     {
       EnableTimer(false);
 

@@ -55,7 +55,7 @@ namespace SoldaTo
         private void GenerateSettingsControl(Settings.SettingsParser parser)
         {
             Control = Container.Controls[0] as Settings.ISettingsControl;
-            Control.SetupPraser(parser);
+            Control.SetupParser(parser);
         }
 
         // Buttons behavoir

@@ -106,7 +106,7 @@ namespace SoldaTo.Tests
                 Assert.True(parser.Info.AdditionalParam);
 
                 var control = new CSDISettingsControl();
-                control.SetupPraser(parser);
+                control.SetupParser(parser);
                 control.UpdateUI();
                 foreach (string radio in new[] { "radioModeMaster", "radioEsbOn", "radioAddOff" })
                     SoldaToTests.Get<System.Windows.Forms.RadioButton>(control, radio).Checked = true;

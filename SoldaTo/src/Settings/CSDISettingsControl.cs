@@ -11,7 +11,7 @@ namespace SoldaTo.Settings
             InitializeComponent();
         }
 
-        public void SetupPraser(SettingsParser parser)
+        public void SetupParser(SettingsParser parser)
         {
             Parser = parser as CSDISettingsParser;
         }

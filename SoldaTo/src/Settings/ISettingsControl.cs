@@ -2,7 +2,7 @@ namespace SoldaTo.Settings
 {
     public interface ISettingsControl
     {
-        void SetupPraser(SettingsParser parser);
+        void SetupParser(SettingsParser parser);
         void UpdateUI();
         void UpdateParser();
     }
