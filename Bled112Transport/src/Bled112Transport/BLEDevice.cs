@@ -140,7 +140,7 @@ namespace Bled112Transport
     {
       get
       {
-        if (this.RSSI == Bled112Transport.RSSI.Offline) return "offline";
+        if (!this.Online) return "offline";
         return this.RSSI.ToString();
       }
     }
