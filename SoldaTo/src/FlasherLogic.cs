@@ -14,7 +14,6 @@ namespace SoldaTo
 
         public const int PauseOnError           = 10;  // ms
         public const int ReplyTimeout           = 3000;  // ms
-        public const int PauseBetweenReplyCheck = 20;  // ms
         public const byte BLEWriteAttributeDataSize = 20;
 
         #endregion
